@@ -3,9 +3,6 @@ using MiraLor.TagManager.Providers.Save;
 using MiraLor.TagManager.Providers.ViewMode;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Monetization.Purchases;
-using OfficeSuite.TagManager.Save;
-using OfficeSuite.TagManager.Trial;
-using OfficeSuite.TagManager.ViewMode;
 using QuareFen.Monetization.Premium;
 using MiraLor.Controls.Dialogs.Trial.TrialConfigProvider;
 

@@ -1,0 +1,6 @@
+namespace MiraLor.Partners;
+
+public enum PartnerName
+{
+  Briveria,
+}

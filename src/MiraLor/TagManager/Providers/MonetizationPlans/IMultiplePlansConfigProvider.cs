@@ -1,0 +1,6 @@
+namespace MiraLor.TagManager.Providers.MonetizationPlans;
+
+public interface IMultiplePlansConfigProvider
+{
+  MultiplePlansConfig GetMultiplePlansConfig();
+}

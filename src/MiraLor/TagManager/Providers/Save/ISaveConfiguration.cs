@@ -1,0 +1,9 @@
+namespace MiraLor.TagManager.Providers.Save;
+
+/// <summary>
+/// Remote configuration of saving.
+/// </summary>
+public interface ISaveConfiguration
+{
+  bool SaveWithWatermark { get; }
+}

@@ -1,0 +1,6 @@
+namespace MiraLor.TagManager.Providers.Save;
+
+public interface ISaveConfigurationProvider : IChangeable
+{
+  ISaveConfiguration GetSaveConfig();
+}

@@ -1,0 +1,6 @@
+namespace MiraLor.TagManager.Providers.ViewMode;
+
+public interface IViewModeConfigurationProvider : IChangeable
+{
+  IViewModeConfiguration GetViewModeConfig();
+}

@@ -1,0 +1,8 @@
+namespace QuareFen.BrivoVia.Data;
+
+public enum PurchaseInfoStatus
+{
+  Active,
+  Expired,
+  RestrictedByDeviceLimit,
+}

@@ -31,8 +31,3 @@ public sealed class TestVerifier : PurchaseVerifier
       storageTier * 100L, storageTier, plan, expiring, expired, null);
   }
 }
-
-public sealed class TestClock : QuareFen.Core.Contracts.Interfaces.IDateTimeProvider
-{
-  public DateTime UtcNow { get; set; } = new(2026, 6, 1, 0, 0, 0, DateTimeKind.Utc);
-}

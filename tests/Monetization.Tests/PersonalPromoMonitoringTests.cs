@@ -5,7 +5,22 @@ namespace Monetization.Tests;
 
 public class PersonalPromoMonitoringTests : IPersonalPromoAdmission
 {
-  public bool HasPersonalPromo { get; set; }
+  private readonly ManualResetEventSlim tickEntered = new();
+  private readonly ManualResetEventSlim tickReleased = new(true);
+  private int reads;
+  private bool hasPersonalPromo;
+
+  public bool HasPersonalPromo
+  {
+    get
+    {
+      Interlocked.Increment(ref reads);
+      tickEntered.Set();
+      tickReleased.Wait();
+      return hasPersonalPromo;
+    }
+    set => hasPersonalPromo = value;
+  }
 
   [Fact]
   public async Task Monitoring_RaisesOnlyWhenThePromoFlips_UntilStopped()
@@ -31,5 +46,21 @@ public class PersonalPromoMonitoringTests : IPersonalPromoAdmission
     HasPersonalPromo = false;
     await Task.Delay(200);
     Assert.Equal(1, raised);
+  }
+
+  [Fact]
+  public async Task Stop_WhileATickRuns_KeepsTheTimerFromRearming()
+  {
+    var monitoring = new PersonalPromoMonitoring(this, 20);
+    monitoring.Start(DateTime.UtcNow.AddMilliseconds(300));
+    tickEntered.Reset();
+    tickReleased.Reset();
+
+    Assert.True(tickEntered.Wait(5000));
+    monitoring.Stop();
+    tickReleased.Set();
+    await Task.Delay(200);
+
+    Assert.Equal(2, reads);
   }
 }

@@ -12,6 +12,7 @@ public class PersonalPromoMonitoring : IPersonalPromoMonitoring
 {
     private readonly IPersonalPromoAdmission personalPromoAdmission;
     private readonly double checkIntervalMs;
+    private readonly object timerLock = new();
 
     private Timer? promoTimer;
     private bool oldHasPersonalPromo;
@@ -62,19 +63,26 @@ public class PersonalPromoMonitoring : IPersonalPromoMonitoring
             timeForNextCheck = TimeSpan.FromMilliseconds(checkIntervalMs);
         }
 
-        // Calling Start again stops the previous timer so only the new schedule runs.
-        promoTimer?.Stop();
-        promoTimer = new Timer(timeForNextCheck.TotalMilliseconds);
-        promoTimer.Elapsed += PromoTimer_Elapsed;
-        // One-shot: the handler re-arms the timer itself, switching from the alignment delay to
-        // the regular interval.
-        promoTimer.AutoReset = false;
-        promoTimer.Start();
+        lock (timerLock)
+        {
+            // Calling Start again stops the previous timer so only the new schedule runs.
+            promoTimer?.Stop();
+            promoTimer = new Timer(timeForNextCheck.TotalMilliseconds);
+            promoTimer.Elapsed += PromoTimer_Elapsed;
+            // One-shot: the handler re-arms the timer itself, switching from the alignment delay to
+            // the regular interval.
+            promoTimer.AutoReset = false;
+            promoTimer.Start();
+        }
     }
 
     public void Stop()
     {
-        promoTimer?.Stop();
+        lock (timerLock)
+        {
+            promoTimer?.Stop();
+            promoTimer = null;
+        }
     }
 
     protected void OnPromoAvailabilityChanged()
@@ -88,7 +96,8 @@ public class PersonalPromoMonitoring : IPersonalPromoMonitoring
     /// </summary>
     private void PromoTimer_Elapsed(object? sender, ElapsedEventArgs e)
     {
-        promoTimer!.Stop();
+        var timer = (Timer)sender!;
+        timer.Stop();
 
         bool hasPersonalPromo = personalPromoAdmission.HasPersonalPromo;
 
@@ -100,7 +109,16 @@ public class PersonalPromoMonitoring : IPersonalPromoMonitoring
             OnPromoAvailabilityChanged();
         }
 
-        promoTimer.Interval = checkIntervalMs;
-        promoTimer.Start();
+        lock (timerLock)
+        {
+            // A Stop or a new Start during this tick replaced the timer: leave it stopped.
+            if (timer != promoTimer)
+            {
+                return;
+            }
+
+            timer.Interval = checkIntervalMs;
+            timer.Start();
+        }
     }
 }

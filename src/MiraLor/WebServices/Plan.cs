@@ -86,8 +86,8 @@ public static class PlanExtensions
 			return amount.ToString("0.00", CultureInfo.InvariantCulture);
 
 		NumberFormatInfo numberFormat = ReadNumberFormat(match.Value, planInfo.Price.Sell);
-		string amount_formatted = amount.ToString("N" + numberFormat.NumberDecimalDigits, numberFormat);
-		return formatted[..match.Index] + amount_formatted + formatted[(match.Index + match.Length)..];
+		string amountFormatted = amount.ToString("N" + numberFormat.NumberDecimalDigits, numberFormat);
+		return formatted[..match.Index] + amountFormatted + formatted[(match.Index + match.Length)..];
 	}
 
 	public static decimal GetDiscountedPrice(this Plan planInfo)

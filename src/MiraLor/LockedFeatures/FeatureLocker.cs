@@ -22,15 +22,15 @@ public class FeatureLocker : IFeatureLocker
 
         switch (featureId)
         {
-            case "Convert From PDF":
+            case SharedPremiumFeatures.ConvertFromPdf:
                 shouldLock = !appMode.IsPdfConvertSupported;
                 break;
 
-            case "Convert From Apple iWork File":
+            case SharedPremiumFeatures.ConvertFromAppleiWorkFile:
                 shouldLock = !appMode.IsAppleiWorkFileConvertSupported;
                 break;
 
-            case "Translate":
+            case SharedPremiumFeatures.Translate:
                 // A premium user without translation support is only reported; shouldLock stays
                 // false, so the feature is left unlocked for them.
                 if (appMode.IsPremium && !appMode.IsTranslationSupported)

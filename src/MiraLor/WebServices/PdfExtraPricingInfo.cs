@@ -8,22 +8,22 @@ public class PdfExtraPricingInfo
 {
     public PdfExtraPricingInfo(PlansInfo plansInfo, IDictionary<string, string> inApps)
     {
-        var yearlyInApp = inApps["yearly"];
+        var yearlyInApp = inApps[PlansConstants.Yearly];
         Yearly = plansInfo.Plans[yearlyInApp];
 
-        var oneOffInApp = inApps["oneoff"];
+        var oneOffInApp = inApps[PlansConstants.OneOff];
         OneOff = plansInfo.Plans[oneOffInApp];
 
-        var defaultUpInApp = inApps["ultimatePersonal"];
-        UltimatePersonal = plansInfo.Plans[defaultUpInApp];
+        var ultimatePersonalInApp = inApps[PlansConstants.UltimatePersonal];
+        UltimatePersonal = plansInfo.Plans[ultimatePersonalInApp];
 
         // The alternatives are set only as a pair, when both keys are mapped and both plans exist;
         // otherwise both stay null.
-        if (inApps.TryGetValue("monthly", out var monthlyInApp)
-            && inApps.TryGetValue("ultimatePersonalAlternative", out var upInApp) && plansInfo.Plans.ContainsKey(monthlyInApp) && plansInfo.Plans.ContainsKey(upInApp))
+        if (inApps.TryGetValue(PlansConstants.Monthly, out var monthlyInApp)
+            && inApps.TryGetValue(PlansConstants.UltimatePersonalAlternative, out var ultimatePersonalAlternativeInApp) && plansInfo.Plans.ContainsKey(monthlyInApp) && plansInfo.Plans.ContainsKey(ultimatePersonalAlternativeInApp))
         {
             YearlyAlternative = plansInfo.Plans[monthlyInApp];
-            UltimatePersonalAlternative = plansInfo.Plans[upInApp];
+            UltimatePersonalAlternative = plansInfo.Plans[ultimatePersonalAlternativeInApp];
         }
 
         Currency = plansInfo.Currency;

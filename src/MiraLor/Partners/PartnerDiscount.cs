@@ -14,10 +14,8 @@ public class PartnerDiscount
     /// </summary>
     public string RequestDiscountCode()
     {
-        string discountCode = partnerProvider.TryProvide(out string name) ?
+        return partnerProvider.TryProvide(out string name) ?
             name.ToLower() : string.Empty;
-
-        return discountCode;
     }
 
     /// <summary>

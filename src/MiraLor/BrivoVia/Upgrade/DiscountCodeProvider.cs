@@ -25,8 +25,7 @@ public sealed class DiscountCodeProvider : IDiscountCodeProvider
     /// </summary>
     public string GetDiscountCode()
     {
-        string discountCodeFromConfig = multiplePlansConfigProvider.GetMultiplePlansConfig().DiscountCode;
-        string discountCode = discountCodeFromConfig;
+        string discountCode = multiplePlansConfigProvider.GetMultiplePlansConfig().DiscountCode;
 
         if (partnerDiscount.IsBriveria())
         {

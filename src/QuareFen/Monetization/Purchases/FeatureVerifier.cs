@@ -10,14 +10,7 @@ namespace QuareFen.Monetization.Purchases
         /// </summary>
         public bool IsFeatureSupported(string feature, IReadOnlyDictionary<string, string> features)
         {
-            bool isFeatureSupported = false;
-            string featureValue;
-            if (features.TryGetValue(feature, out featureValue))
-            {
-                isFeatureSupported = featureValue == "yes";
-            }
-
-            return isFeatureSupported;
+            return features.TryGetValue(feature, out string featureValue) && featureValue == "yes";
         }
     }
 }

@@ -240,8 +240,7 @@ public abstract class PurchaseVerifier : IPurchaseVerifier
 			return false;
 		}
 
-		var presentFeatures = features;
-		return premiumFeatures.Any(feature => featureVerifier.IsFeatureSupported(feature, presentFeatures));
+		return premiumFeatures.Any(feature => featureVerifier.IsFeatureSupported(feature, features));
 	}
 
 	/// <summary>

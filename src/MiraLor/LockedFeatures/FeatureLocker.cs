@@ -22,15 +22,15 @@ public class FeatureLocker : IFeatureLocker
 
         switch (featureId)
         {
-            case SharedPremiumFeatures.ConvertFromPdf:
+            case "Convert From PDF":
                 shouldLock = !appMode.IsPdfConvertSupported;
                 break;
 
-            case SharedPremiumFeatures.ConvertFromAppleiWorkFile:
+            case "Convert From Apple iWork File":
                 shouldLock = !appMode.IsAppleiWorkFileConvertSupported;
                 break;
 
-            case SharedPremiumFeatures.Translate:
+            case "Translate":
                 // A premium user without translation support is only reported; shouldLock stays
                 // false, so the feature is left unlocked for them.
                 if (appMode.IsPremium && !appMode.IsTranslationSupported)

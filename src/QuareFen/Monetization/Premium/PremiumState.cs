@@ -13,6 +13,7 @@ namespace QuareFen.Monetization.Premium;
 /// </summary>
 public class PremiumState : IPremiumState, IWinbackStatus, IPremiumService
 {
+  private static readonly DateTime UnixEpoch = new(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
   /// <summary>
   /// A lapsed user counts as in winback for up to 14 days after the latest expired subscription's
   /// expiration time.
@@ -264,7 +265,7 @@ public class PremiumState : IPremiumState, IWinbackStatus, IPremiumService
   {
     try
     {
-      return DateTime.UnixEpoch.AddMilliseconds(timestamp);
+      return UnixEpoch.AddMilliseconds(timestamp);
     }
     catch (ArgumentOutOfRangeException) when (timestamp > 0)
     {

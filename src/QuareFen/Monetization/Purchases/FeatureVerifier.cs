@@ -10,7 +10,14 @@ namespace QuareFen.Monetization.Purchases
         /// </summary>
         public bool IsFeatureSupported(string feature, IReadOnlyDictionary<string, string> features)
         {
-            return features.TryGetValue(feature, out string featureValue) && featureValue == "yes";
+            bool isFeatureSupported = false;
+            string featureValue;
+            if (features.TryGetValue(feature, out featureValue))
+            {
+                isFeatureSupported = featureValue == "yes";
+            }
+
+            return isFeatureSupported;
         }
     }
 }

@@ -117,7 +117,7 @@ public interface IPurchaseVerifier
     bool IsPaidEnginesPdfConvertSupported(IPurchaseInfo purchase);
 
     /// <summary>
-    /// Determines whether the Apple iWork file conversion is supported for the specified purchase.
+    /// Determures whether the Apple iWork file conversion is supported for the specified purchase.
     /// </summary>
     /// <param name="purchase">The purchase to evaluate for PDF conversion capabilities.</param>
     /// <returns>true if the purchase supports PDF conversion of Apple iWork files using Aspose engine; otherwise, false.</returns>

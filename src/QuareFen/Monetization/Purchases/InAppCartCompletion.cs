@@ -79,11 +79,11 @@ namespace QuareFen.Monetization.Purchases
             }
 
             string activationKey = parameters.Get(ActivationKeyParameter);
-            string trialEndDate = parameters.Get(TrialEndDateParameter);
+            string parameter = parameters.Get(TrialEndDateParameter);
 
             // The trial end date is read as Unix seconds; a missing or non-numeric value leaves it
             // null instead of failing.
-            DateTime? trialEndDateUtc = string.IsNullOrWhiteSpace(trialEndDate) || !long.TryParse(trialEndDate, out long unixTimestampInSeconds) ? null : UnixTimeConverter.FromUnixTimestampInSeconds(unixTimestampInSeconds);
+            DateTime? trialEndDateUtc = string.IsNullOrWhiteSpace(parameter) || !long.TryParse(parameter, out long unixTimestampInSeconds) ? null : UnixTimeConverter.FromUnixTimestampInSeconds(unixTimestampInSeconds);
 
             // An empty key is normalised to null and a missing email to empty text.
             return new InAppCartCompletion(IsActiveSubscription: false, string.IsNullOrEmpty(activationKey) ? null : activationKey, trialEndDateUtc, parameters.Get(EmailParameter) ?? string.Empty);

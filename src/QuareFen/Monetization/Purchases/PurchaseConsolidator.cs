@@ -94,7 +94,7 @@ namespace QuareFen.Monetization.Purchases
 			var mergedAvailable = MergeFeatures(purchases.Select(purchase => purchase.Available));
 
 			// The sort is descending, so First() takes the record with the greatest Expires value.
-			var latestExpiringPurchase = purchases.OrderByDescending(purchase => purchase.Expires).First();
+			var earliestExpiringPurchase = purchases.OrderByDescending(purchase => purchase.Expires).First();
 			// Status, plan and storage details all come from this one record, so they stay
 			// mutually consistent. On a tied StorageTier, the stable sort keeps the earliest
 			// record.
@@ -117,7 +117,7 @@ namespace QuareFen.Monetization.Purchases
 			return new PurchaseInfoModel(
 				purchaseWithHighestStorageTier.Status,
 				purchaseWithHighestStorageTier.PlanName,
-				latestExpiringPurchase.Expires,
+				earliestExpiringPurchase.Expires,
 				mergedFeatures,
 				mergedAvailable,
 				purchaseWithHighestStorageTier.StorageSize,

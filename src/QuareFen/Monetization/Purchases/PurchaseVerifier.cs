@@ -240,7 +240,8 @@ public abstract class PurchaseVerifier : IPurchaseVerifier
 			return false;
 		}
 
-		return premiumFeatures.Any(feature => featureVerifier.IsFeatureSupported(feature, features));
+		var presentFeatures = features;
+		return premiumFeatures.Any(feature => featureVerifier.IsFeatureSupported(feature, presentFeatures));
 	}
 
 	/// <summary>
